@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Ship that hides its "Padlock" child once its character is owned, either at start or after a
+/// completed purchase.
+/// </summary>
+public class CharacterScript : MonoBehaviour {
+    public Character characterName;
+
+    private void Start()
+    {
+        Transform padlock = transform.FindChild("Padlock");
+        // Subscribes before the lock check so that a purchase finishing later still unlocks this
+        // ship.
+        UnityIAPManager.PurchaseProcessEnded += new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+
+        if (padlock != null && !MenuManager.IsCharacterLocked(characterName))
+        {
+            padlock.gameObject.SetActive(false);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        // A new delegate with the same target and method removes the earlier subscription, since
+        // delegate equality compares target and method.
+        UnityIAPManager.PurchaseProcessEnded -= new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+    }
+
+    private void OnPurchaseProcessEnded(Character character, PurchaseProcessResult result)
+    {
+        // Reacts only to a completed purchase of this ship's own character, and only if that
+        // character has a store product ID.
+        if (result == PurchaseProcessResult.Complete && StoreManager.characterPurchaseID.ContainsKey(characterName) && character == characterName)
+        {
+            Transform padlock = this.transform.FindChild("Padlock");
+            padlock.gameObject.SetActive(false);
+        }
+    }
+}

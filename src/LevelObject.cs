@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Per-level visual set, holding sky, sea, fog, weather and backgrounds.
+/// </summary>
+public class LevelObject : MonoBehaviour {
+	public GameObject skyPrefab;
+	public Sprite seaImage;
+	public Sprite fogImage;
+	public ParticleSystem snow;
+	public ParticleSystem leaves;
+	public Color cloudsColor = Color.white;
+	public Sprite[] closeBackgrounds, farBackgrounds;
+	public Level levelName;
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+
+public class LoadSnakeLevelButton : UIButton {
+	public Animator shipSpritesAnimator;
+
+	public override void OnTouchUp()
+	{
+		SetOriginalImage();
+		shipSpritesAnimator.SetTrigger("backButtonPressed");
+		StartCoroutine(LoadingCoroutine());
+	}
+
+	private IEnumerator LoadingCoroutine()
+	{
+		yield return new WaitForSeconds(2);
+		// Loads scene 3 after the ship exit animation. This button sets no guard flag, so repeat
+		// taps start more loads.
+		AsyncOperation async = SceneManager.LoadSceneAsync(3);
+		while (!async.isDone)
+		{
+			yield return new WaitForSeconds(2);
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class MusicAndSoundHandler : MonoBehaviour {
+    public AudioType audioType;
+
+    private AudioSource _audioSource;
+    private bool _audio;
+
+    void Start ()
+    {
+        _audioSource = GetComponent<AudioSource>();
+    }
+
+
+    void Update ()
+    {
+        // _audio is true when the setting is off, which includes a missing key. Other AudioType
+        // values keep the previous value.
+        if (audioType == AudioType.Music)
+        {
+            _audio = PlayerPrefs.GetInt("Music") == 0;
+        }
+        else if (audioType == AudioType.SoundFX)
+        {
+            _audio = PlayerPrefs.GetInt("Sound") == 0;
+        }
+
+        // pause/play music/sound as selected by user in settings
+        if (_audioSource.isPlaying)
+        {
+            if (_audio)
+            {
+                _audioSource.mute = true;
+            }
+            else
+            {
+                _audioSource.mute = false;
+            }
+        }
+    }
+}

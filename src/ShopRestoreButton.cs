@@ -1,0 +1,12 @@
+public class ShopRestoreButton : UIButton
+{
+    #region Methods
+
+    public override void OnTouchUp()
+    {
+        base.OnTouchUp();
+        UnityIAPManager.RestorePurchases();
+    }
+
+    #endregion
+}
