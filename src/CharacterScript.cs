@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum Character { OceanDrake, SkeletonDrakkar, SpaceGriffin, SvenSurfer, JetmundJetskier, NarwhalRider, FireEater, MidgardSerpent, Bundle1, RemoveAds, None }
+
 /// <summary>
 /// Ship that hides its "Padlock" child once its character is owned, either at start or after a
 /// completed purchase.
@@ -31,7 +33,7 @@ public class CharacterScript : MonoBehaviour {
     {
         // Reacts only to a completed purchase of this ship's own character, and only if that
         // character has a store product ID.
-        if (result == PurchaseProcessResult.Complete && StoreManager.characterPurchaseID.ContainsKey(characterName) && character == characterName)
+        if (result == PurchaseProcessResult.Success && StoreManager.characterPurchaseID.ContainsKey(characterName) && character == characterName)
         {
             Transform padlock = this.transform.FindChild("Padlock");
             padlock.gameObject.SetActive(false);

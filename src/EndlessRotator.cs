@@ -1,5 +1,18 @@
 using UnityEngine;
 
+public enum PrefabComponentType { Sprite, ParticleSystem, MultipleSprites }
+
+public interface IEndlessRotatorDataSource
+{
+	GameObject[] ObjectsToRotate();
+}
+
+public interface IEndlessRotatorDelegate
+{
+	void ObjectWillRotate(GameObject obj);
+	void ObjectDidRotate(GameObject obj);
+}
+
 /// <summary>
 /// Keeps pieces in a circular linked list and moves the leftmost one past the rightmost once the
 /// ship passes the current piece's right edge.

@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour {
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            _buttonTouchHandler.HandleTouch(TouchPhase.Ended, pauseButton.transform.position, 0);
+            _buttonTouchHandler.HandleTouch(TouchPhase.Began, _buttonTouchHandler.uiCamera.WorldToScreenPoint(pauseButton.transform.position), 0);
         }
         shipCurrentX = shipWheel.transform.position.x;
 

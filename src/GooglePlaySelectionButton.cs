@@ -1,6 +1,8 @@
 using UnityEngine;
 using GooglePlayGames;
 
+public enum GooglePlayOption { Leaderboard, Achievements }
+
 public class GooglePlaySelectionButton : UIButton
 {
     public GooglePlayOption option;

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum Level { GreenHills, Shipwreck, SnowyPeaks, IceAge, LandOfFire, Serpent, None }
+
 /// <summary>
 /// Per-level visual set, holding sky, sea, fog, weather and backgrounds.
 /// </summary>

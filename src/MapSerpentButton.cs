@@ -100,7 +100,7 @@ public class MapSerpentButton : UIButton
     {
         // Plays the unlock animation only for a completed serpent purchase, not for other
         // characters.
-        if (result == PurchaseProcessResult.Complete && character == Character.MidgardSerpent)
+        if (result == PurchaseProcessResult.Success && character == Character.MidgardSerpent)
         {
             serpentAnimator.SetTrigger("firstUnlock");
         }

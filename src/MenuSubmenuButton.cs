@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 
+public enum SubmenuButton { Shop, Options, Highscores }
+
 /// <summary>
 /// Opens a submenu screen with the ship and camera press animations. It sets
 /// MenuManager.isMenuButtonPressed so other menu buttons and ship swipes are ignored until that

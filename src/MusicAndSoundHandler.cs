@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum AudioType { Music, SoundFX }
+
 public class MusicAndSoundHandler : MonoBehaviour {
     public AudioType audioType;
 

@@ -1,5 +1,7 @@
 using System.IO;
 
+public enum RemoteMessage { Invalid }
+
 /// <summary>
 /// Frames each message as one type byte, a 4-byte little-endian body length, then the body built in
 /// memory.

@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 
+public enum NavigationButtonType { Next, Previous }
+
 public class ShipSelectionNavigationButton : UIButton {
 	#region Variables
 
@@ -107,6 +109,7 @@ public class ShipSelectionNavigationButton : UIButton {
 
 	void SetCurrentCharacter(Character character)
 	{
+		shipSelectionCharacterObjectScript.currentCharacter = character;
 		shopBuyButton.CurrentCharacter = character;
 	}
 

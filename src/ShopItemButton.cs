@@ -79,7 +79,7 @@ public class ShopItemButton : UIButton
         // Bundle1 unlocks every tile, so its completion marks this one owned too.
         if (character == characterName || character == Character.Bundle1)
         {
-            if (result == PurchaseProcessResult.Completed)
+            if (result == PurchaseProcessResult.Success)
             {
                 _lent.SetActive(true);
             }

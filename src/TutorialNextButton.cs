@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public enum GamePrefs { Tutorial }
+public enum TutorialState { Seen }
+
 /// <summary>
 /// Ends the tutorial inside the game scene and records that it has been seen.
 /// </summary>

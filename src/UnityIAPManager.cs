@@ -3,6 +3,8 @@ using UnityEngine.Purchasing;
 using System;
 using System.Collections.Generic;
 
+public enum PurchaseProcessResult { Success, Fail }
+
 public class UnityIAPManager : MonoBehaviour, IStoreListener {
 
     private static IStoreController m_StoreController;
