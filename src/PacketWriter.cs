@@ -125,8 +125,9 @@ public class PacketWriter
     public void Write(string value)
     {
         // A null value throws here, before anything is written.
-        writer.Write((uint)value.Length);
-        writer.Write(System.Text.Encoding.UTF8.GetBytes(value));
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
+        writer.Write((uint)bytes.Length);
+        writer.Write(bytes);
     }
 
 }

@@ -23,6 +23,7 @@ namespace UnityEngine
 			public float delay;
 			public string method;
 			public string exitedState;
+			public string interrupted;
 		}
 
 		public float speed = 1f;
@@ -30,6 +31,13 @@ namespace UnityEngine
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		[NonSerialized] private Dictionary<string, object> _parameters = new Dictionary<string, object>();
 		[NonSerialized] private Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
+		[NonSerialized] private Dictionary<string, int> _plays = new Dictionary<string, int>();
+
+		private int Plays(string parameter)
+		{
+			int plays;
+			return _plays.TryGetValue(parameter, out plays) ? plays : 0;
+		}
 
 		public static int StringToHash(string name)
 		{
@@ -99,6 +107,13 @@ namespace UnityEngine
 			clipEvents.Add(new ClipEvent { parameter = parameter, value = value, delay = delay, exitedState = fullPath });
 		}
 
+		/// <summary>Host side: setting the parameter to the value leaves the clip that the other
+		/// parameter played, so what that clip had still to fire never fires.</summary>
+		public void AddInterrupt(string parameter, bool value, string interrupted)
+		{
+			clipEvents.Add(new ClipEvent { parameter = parameter, value = value, interrupted = interrupted });
+		}
+
 		internal override void OnEngineEnable(bool enable)
 		{
 			if (enable)
@@ -110,9 +125,15 @@ namespace UnityEngine
 			foreach (ClipEvent clipEvent in clipEvents.Where(e => e.parameter == parameter && e.value == value).ToList())
 			{
 				ClipEvent e = clipEvent;
+				if (e.interrupted != null)
+				{
+					_plays[e.interrupted] = Plays(e.interrupted) + 1;
+					continue;
+				}
+				int play = Plays(parameter);
 				Engine.After(this, e.delay, () =>
 				{
-					if (!isActiveAndEnabled)
+					if (!isActiveAndEnabled || Plays(parameter) != play)
 						return;
 					if (e.exitedState == null)
 					{

@@ -68,7 +68,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsNotSerialized || field.IsInitOnly || (script && !field.IsPublic) || t == typeof(MonoBehaviour))
+					if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || (script && !field.IsPublic) || t == typeof(MonoBehaviour))
 						continue;
 					if (!Serializable(field.FieldType))
 						continue;
@@ -127,7 +127,7 @@ namespace UnityEngine
 			object copy = Activator.CreateInstance(type, true);
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (!field.IsNotSerialized && Serializable(field.FieldType))
+				if (!field.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(field.FieldType))
 					field.SetValue(copy, CopyValue(field.GetValue(value), map));
 			}
 			return copy;

@@ -161,13 +161,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Clears everything a run left: objects, scenes loaded, timers, time and input.</summary>
+		/// <summary>Clears everything a run left, as a new launch would: objects (destroyed as a scene
+		/// unload destroys them), scenes loaded, timers, time and input.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList())
-				go.destroyed = true;
-			foreach (Component c in _components)
-				c.destroyed = true;
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList())
+				DestroyNow(go);
 			objects = new List<GameObject>();
 			_components = new List<Component>();
 			_routines = new List<Routine>();
