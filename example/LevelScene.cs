@@ -68,7 +68,7 @@ namespace Example
 			control.gravityScaleNormal = 2.5f;
 			control.gravityScaleShoot = 9f;
 			PickupItems pickups = wheel.AddComponent<PickupItems>();
-			pickups.forceMagnitude = 8f;
+			pickups.forceMagnitude = 12f;
 			seaRotator.ship = wheel.transform;
 
 			// The placeholder ship ApplicationManager.ReplaceShip swaps for the chosen one.
@@ -77,7 +77,7 @@ namespace Example
 			placeholderMovement.seaRotator = seaRotator;
 			placeholderMovement.shipWheel = wheel;
 
-			SnakeParts snake = BuildSnake(wheel, audio);
+			SnakeParts snake = BuildSnake(wheel);
 
 			// The game camera, with the sky the level replaces.
 			Camera gameCamera = Kit.Camera("GameCamera", 7f, 0f, 0f, true);
@@ -93,9 +93,6 @@ namespace Example
 			cameraScript.levelManager = levelManager;
 			cameraScript.shipSprites = placeholder;
 			cameraScript.smallestCameraSize = 7f;
-			cameraScript.biggestCameraSize = 30f;
-			cameraScript.smallestXOffset = 0.15f;
-			cameraScript.biggestXOffset = 0.3f;
 
 			BuildSpawners(serpent, seaRotator, wheel.transform, gameCamera.transform);
 
@@ -117,10 +114,10 @@ namespace Example
 			levelBeginning.seaAudioSource = audio.sea;
 			levelBeginning.levelStartAudioSource = audio.levelStart;
 
-			Hud ui = BuildHud(hud, gameScreen, uiCamera, wheel, snake, audio);
+			Hud ui = BuildHud(hud, gameScreen, uiCamera, wheel, snake);
 
 			// The tutorial's only page ends with its Next button.
-			TutorialNextButton next = Kit.Button<TutorialNextButton>("Next", tutorial.transform, 6.5f, -3.8f, 2.5f, 1f);
+			TutorialNextButton next = Kit.Button<TutorialNextButton>("Next", tutorial.transform, 3f, -3.2f, 2.5f, 1f);
 			next.tutorialGroup = tutorial;
 			next.gameScreen = gameScreen;
 
@@ -129,14 +126,11 @@ namespace Example
 			gameManager.tutorial = tutorial;
 			gameManager.gameScreen = gameScreen;
 			gameManager.gameStartMessage = ui.gameStartMessage;
-			gameManager.gameStartMessageTitleSpriteRenderer = ui.gameStartTitle;
-			gameManager.gameStartMessageSpecialShipTitle = Kit.Sprite("Special Ship Title", 8f, 1.2f);
 			gameManager.requirement1 = ui.requirements[0];
 			gameManager.requirement2 = ui.requirements[1];
 			gameManager.requirement3 = ui.requirements[2];
 
 			shipCollider.seaRotator = seaRotator;
-			shipCollider.swooshMultiplier = 1f;
 			shipCollider.shipSplash = LevelAssets.Splash;
 			shipCollider.shipSplashSmall = LevelAssets.SplashSmall;
 			shipCollider.shipSplashSmallParent = Kit.Obj("SmallSplashes");
@@ -171,7 +165,7 @@ namespace Example
 		private class AudioSources
 		{
 			public GameObject manager;
-			public AudioSource music, sea, levelStart, glide, mug, keg;
+			public AudioSource music, sea, levelStart, mug, keg;
 		}
 
 		private static AudioSources BuildAudio(bool serpent)
@@ -192,10 +186,10 @@ namespace Example
 
 			audio.sea = Sound(serpent ? "BellySea" : "Sea", parent, 20f, true);
 			audio.levelStart = Sound("LevelStart", parent, 3f, false);
-			audio.glide = Sound("GlideSound", parent, 4f, true);
 			// The glide loop plays from the start, silent until GlideAudio fades it in.
-			audio.glide.playOnAwake = true;
-			audio.glide.volume = 0f;
+			AudioSource glide = Sound("GlideSound", parent, 4f, true);
+			glide.playOnAwake = true;
+			glide.volume = 0f;
 			audio.mug = Sound("BeerMugSound", parent, 0.5f, false);
 			audio.mug.gameObject.AddComponent<BeerMugAudioController>();
 			audio.keg = Sound("KegSound", parent, 1f, false);
@@ -217,7 +211,7 @@ namespace Example
 			public Transform head, shipForSnake;
 		}
 
-		private static SnakeParts BuildSnake(GameObject wheel, AudioSources audio)
+		private static SnakeParts BuildSnake(GameObject wheel)
 		{
 			SnakeParts parts = new SnakeParts();
 			// The serpent's root trails its head by 35 units (SnakeScript's devour offset); it starts
@@ -235,7 +229,7 @@ namespace Example
 			parts.script = root.AddComponent<SnakeScript>();
 			parts.script.ship = wheel.transform;
 			parts.script.shipWheel = wheel;
-			parts.script.maximumSpeed = 26f;
+			parts.script.maximumSpeed = 24f;
 			parts.script.timeToAchieveHalfSpeed = 10f;
 			parts.script.timeToPauseAcceleration = 10f;
 			parts.script.timeToAchieveMaxSpeed = 50f;
@@ -366,13 +360,13 @@ namespace Example
 		{
 			public ButtonGamePause pause;
 			public GameObject resume, share, gameStartMessage, snakeIndicator, shipIndicator;
-			public SpriteRenderer gameStartTitle, menuTitle;
+			public SpriteRenderer menuTitle;
 			public TextMesh[] requirements;
 			public Animator swooshMessage, kegAnimator, mugAnimator;
 			public SpriteNumber mugsCollected, kegsCollected;
 		}
 
-		private static Hud BuildHud(Transform hud, GameObject gameScreen, Camera uiCamera, GameObject wheel, SnakeParts snake, AudioSources audio)
+		private static Hud BuildHud(Transform hud, GameObject gameScreen, Camera uiCamera, GameObject wheel, SnakeParts snake)
 		{
 			Hud ui = new Hud();
 			Transform screen = gameScreen.transform;
@@ -394,7 +388,7 @@ namespace Example
 			SpriteRenderer mugIcon = Kit.Image("MugCounter", screen, 0f, 0f, 0.8f, 0.8f);
 			ui.mugAnimator = mugIcon.gameObject.AddComponent<Animator>();
 			TextMesh mugs = CounterText("MugCount", mugIcon.transform);
-			TextMesh timer = Kit.Text("Timer", screen, -7.5f, 4.5f, "00:00:00");
+			TextMesh timer = Kit.Text("Timer", screen, -4f, 4.5f, "00:00:00");
 			handler.pauseButton = ui.pause.gameObject;
 			handler.snakeButton = ui.snakeIndicator;
 			handler.shipButton = ui.shipIndicator;
@@ -413,7 +407,7 @@ namespace Example
 			// The message shown until the kick-off; child 0 is the active one.
 			ui.gameStartMessage = Kit.Obj("GameStartMessage", screen, 0f, 1f);
 			GameObject tapToStart = Kit.Obj("TapToStart", ui.gameStartMessage.transform);
-			ui.gameStartTitle = Kit.Image("HoldToStart", tapToStart.transform, 0f, 0f, 8f, 1.2f);
+			Kit.Image("HoldToStart", tapToStart.transform, 0f, 0f, 8f, 1.2f);
 			ui.requirements = new TextMesh[3];
 			for (int i = 0; i < ui.requirements.Length; i++)
 				ui.requirements[i] = Kit.Text("Requirement" + (i + 1), tapToStart.transform, 0f, -1f - 0.6f * i);

@@ -20,12 +20,15 @@ namespace UnityEngine
 			_force += force;
 		}
 
+		// A kinematic body is left where the scripts put it.
 		internal void Step(float dt)
 		{
 			if (!isKinematic)
+			{
 				velocity += (Physics2D.gravity * gravityScale + _force / mass) * dt;
+				transform.position += (Vector3)(velocity * dt);
+			}
 			_force = Vector2.zero;
-			transform.position += (Vector3)(velocity * dt);
 		}
 	}
 
