@@ -39,16 +39,13 @@ public class MenuTests
 	[Fact]
 	public void Job02_TheMenuStartsWithTheSavedShipSoundOnAndTheServicesSetUp()
 	{
-		PlayGamesPlatform.Activate();
-		Social.localUser.Authenticate(success => { });
-		Social.ReportProgress(AchievementsManager.ACH_Close_Call, 100.0, success => { });
-		using (Play play = new Play().Prefs("ship=string=SpaceGriffin"))
+		using (Play play = new Play().Prefs("ship=string=SpaceGriffin", "Tutorial=string=Seen"))
 		{
 			string printed = Menu(play).Output;
 
 			Assert.Contains("Ad cached", printed);
 			Assert.Contains("OnInitialized: PASS", printed);
-			Assert.Contains(AchievementsManager.LoadedAchievements, a => a.id == AchievementsManager.ACH_Close_Call);
+			Assert.Contains("Error: no achievements found", printed);
 			Assert.True(global::Facebook.Unity.FB.IsInitialized);
 			string screen = play.Run("show");
 			Assert.Contains("Ships/Ship: sprite SpaceGriffin ", screen);
@@ -56,11 +53,15 @@ public class MenuTests
 			Assert.Contains("Leaderboard: sprite Google Play ", screen);
 			Assert.Equal("1", play.Pref("Music"));
 			Assert.Equal("1", play.Pref("Sound"));
-			Assert.True(Object.FindObjectsOfType<MusicAndSoundHandler>().Select(h => h.GetComponent<AudioSource>()).Single(s => s.name == "MenuMusic").isPlaying);
+			Assert.True(Play.Find<AudioSource>("MenuMusic").isPlaying);
 
 			play.Run("tap Play", "tap Level 1", "wait 2.5");
 			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 			Assert.Equal(Level.GreenHills, ApplicationManager.instance.currentLevel);
+			AchievementsManager.ReportAchievement(AchievementsManager.ACH_Close_Call, 100f);
+
+			Assert.Contains("Got 1 achievements", play.Run("tap Pause", "tap Menu", "wait 0.1"));
+			Assert.Equal(AchievementsManager.ACH_Close_Call, AchievementsManager.LoadedAchievements.Single().id);
 		}
 	}
 

@@ -43,6 +43,7 @@ public sealed class Play : IDisposable
 	public Play Start(params string[] options)
 	{
 		RelaunchStatics();
+		UnityEngine.Random.InitState(7);
 		Console.SetOut(_output);
 		_commands = Commands.Start(options.Concat(new[] { "--data", Data }).ToArray());
 		return this;
@@ -94,6 +95,9 @@ public sealed class Play : IDisposable
 	private static void RelaunchStatics()
 	{
 		global::Facebook.Unity.FB.LogOut();
+		GooglePlayGames.PlayGamesPlatform.Instance.achievements.Clear();
+		GooglePlayGames.PlayGamesPlatform.Instance.scores.Clear();
+		Social.Active = new UnityEngine.SocialPlatforms.Local();
 		MenuManager.isMenuButtonPressed = false;
 		MenuManager.isBackButtonPressed = false;
 		MenuManager.isLevelLoadingButtonPressed = false;
