@@ -8,8 +8,9 @@ namespace Example
 {
 	public static class LevelAssets
 	{
-		// Wave sprites share one height so that the segments' surfaces join (LevelSpawner places each
-		// segment by its centre).
+		// Wave sprites share one size: the segments' surfaces join (LevelSpawner places each segment by
+		// its centre) and the sea's rotator lays each recycled segment one width after the last.
+		public const float WaveWidth = 40f;
 		public const float WaveHeight = 16f;
 
 		public static LevelSpawner.SeaFragmentPart[] Waves;
@@ -28,10 +29,10 @@ namespace Example
 		{
 			Waves = new[]
 			{
-				Wave("start", 40f),
-				Wave("hill", 40f),
-				Wave("twin", 36f),
-				Wave("long", 70f)
+				Wave("start"),
+				Wave("hill"),
+				Wave("twin"),
+				Wave("long")
 			};
 			Digits = new Sprite[10];
 			for (int i = 0; i < Digits.Length; i++)
@@ -44,7 +45,7 @@ namespace Example
 				Engine.AddResource("Ships/" + ship, BuildShip(ship));
 		}
 
-		private static LevelSpawner.SeaFragmentPart Wave(string name, float width)
+		private static LevelSpawner.SeaFragmentPart Wave(string name)
 		{
 			string text;
 			using (Stream stream = typeof(LevelSpawner).Assembly.GetManifestResourceStream("Waves/waves_" + name + ".txt"))
@@ -53,15 +54,15 @@ namespace Example
 			TextAsset collider = new TextAsset(text);
 			collider.name = "waves_" + name;
 			LevelSpawner.SeaFragmentPart part = new LevelSpawner.SeaFragmentPart();
-			part.image = Kit.Sprite("waves " + name, width, WaveHeight);
-			part.foamImage = Kit.Sprite("foam " + name, width, 1f);
+			part.image = Kit.Sprite("waves " + name, WaveWidth, WaveHeight);
+			part.foamImage = Kit.Sprite("foam " + name, WaveWidth, 1f);
 			part.colliderFile = collider;
 			return part;
 		}
 
 		private static void BuildScenePrefabs()
 		{
-			SeaFragment = Kit.Image("SeaFragment", null, 0f, 0f, 40f, WaveHeight).gameObject;
+			SeaFragment = Kit.Image("SeaFragment", null, 0f, 0f, WaveWidth, WaveHeight).gameObject;
 			SeaFragment.AddComponent<SeaSegmentCollider>();
 			Kit.Prefab(SeaFragment);
 			SeaBottom = Kit.Prefab(Kit.Image("SeaBottom", null, 0f, 0f, 40f, 30f).gameObject);
