@@ -146,6 +146,24 @@ public class MenuTests
 		}
 	}
 
+	[Theory]
+	[InlineData("Android", "OceanDrake", "Previous", "FireEater")]
+	[InlineData("IPhonePlayer", "OceanDrake", "Previous", "NarwhalRider")]
+	[InlineData("IPhonePlayer", "NarwhalRider", "Next", "OceanDrake")]
+	[InlineData("Android", "NarwhalRider", "Next", "FireEater")]
+	public void ShipSelectionWrapsAroundAndSkipsTheLastShipOnIos(string platform, string ship, string button, string chosen)
+	{
+		using (Play play = Menu(new Play().Prefs("ship=string=" + ship), "--platform", platform))
+		{
+			play.Run("tap Options", "wait 1.5", "tap Ship Selection", "tap Ship Selection Popup/" + button, "tap Choose");
+
+			Assert.Equal(chosen, play.Pref("ship"));
+			// The store sells neither the first nor the special ship, so showing one fails its price
+			// lookup, after the choice is kept.
+			play.ExpectErrors(chosen == "OceanDrake" || chosen == "FireEater" ? 1 : 0);
+		}
+	}
+
 	[Fact]
 	public void Job07_TheShopOffersLockedItemsAndAnswersUnpaid()
 	{

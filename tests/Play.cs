@@ -20,6 +20,12 @@ public sealed class Play : IDisposable
 	private readonly TextWriter _console = Console.Out;
 	private Commands _commands;
 	private int _read;
+	private int _expectedErrors;
+
+	public void ExpectErrors(int count)
+	{
+		_expectedErrors = count;
+	}
 
 	public Play()
 	{
@@ -79,9 +85,11 @@ public sealed class Play : IDisposable
 		return go.GetComponent<T>();
 	}
 
+	/// <summary>Every launch ends with no script exception printed, unless the test expects some.</summary>
 	public void Dispose()
 	{
 		Console.SetOut(_console);
+		Assert.Equal(_expectedErrors, Engine.Errors.Count);
 		try
 		{
 			Directory.Delete(Data, true);

@@ -75,21 +75,9 @@ namespace UnityEngine
 			_parameters[name] = value;
 		}
 
-		public float GetFloat(string name)
-		{
-			object value;
-			return _parameters.TryGetValue(name, out value) && value is float ? (float)value : 0f;
-		}
-
 		public void SetLayerWeight(int layerIndex, float weight)
 		{
 			_layerWeights[layerIndex] = weight;
-		}
-
-		public float GetLayerWeight(int layerIndex)
-		{
-			float weight;
-			return _layerWeights.TryGetValue(layerIndex, out weight) ? weight : (layerIndex == 0 ? 1f : 0f);
 		}
 
 		/// <summary>Host side: when the parameter is set to the value (a trigger counts as true; an

@@ -150,11 +150,5 @@ namespace UnityEngine
 			Values[key] = value.Replace('\t', ' ').Replace('\n', ' ');
 			Save();
 		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 }

@@ -160,11 +160,6 @@ namespace UnityEngine
 			Engine.ActivationChanged(this, wasActive);
 		}
 
-		public bool CompareTag(string value)
-		{
-			return tag == value;
-		}
-
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T component = new T();
