@@ -40,7 +40,6 @@ namespace UnityEngine
 			public object waitFor;
 			public float resumeTime;
 			public int resumeFrame;
-			public Coroutine handle;
 		}
 
 		private class Timer
@@ -235,8 +234,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			realTime += 1f / 60f;
-			Time.unscaledDeltaTime = 1f / 60f;
-			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
+			Time.deltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			Input.BeginFrame();
@@ -616,21 +614,19 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine handle = new Coroutine();
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-				handle.done = true;
-				return handle;
+				return new Coroutine();
 			}
-			Routine r = new Routine { owner = owner, handle = handle };
+			Routine r = new Routine { owner = owner };
 			r.stack.Push(routine);
 			_routines.Add(r);
 			Advance(r);
-			return handle;
+			return new Coroutine();
 		}
 
-		// Runs a coroutine until it next waits; false once it has ended.
+		// Runs a coroutine until it next waits, or to its end.
 		private static void Advance(Routine r)
 		{
 			while (r.stack.Count > 0)
@@ -667,7 +663,6 @@ namespace UnityEngine
 					r.resumeTime = Time.time + wait.seconds;
 				return;
 			}
-			r.handle.done = true;
 			_routines.Remove(r);
 		}
 
@@ -678,12 +673,7 @@ namespace UnityEngine
 			if (r.waitFor is WaitForSeconds)
 				return Time.time >= r.resumeTime;
 			AsyncOperation operation = r.waitFor as AsyncOperation;
-			if (operation != null)
-				return operation.isDone;
-			Coroutine other = r.waitFor as Coroutine;
-			if (other != null)
-				return other.done;
-			return true;
+			return operation == null || operation.isDone;
 		}
 
 		private static void RunRoutines()
@@ -726,7 +716,6 @@ namespace UnityEngine
 
 	public class Coroutine
 	{
-		internal bool done;
 	}
 
 	public class WaitForSeconds
@@ -742,7 +731,5 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
-
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 }

@@ -99,11 +99,6 @@ namespace UnityEngine
 			return children.FirstOrDefault(c => c.name == name);
 		}
 
-		public Transform Find(string name)
-		{
-			return FindChild(name);
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			position += rotation * translation;
