@@ -219,30 +219,6 @@ public class LevelTests
 			Assert.Equal(System.Math.Max(distance, 5000).ToString(), play.Pref("DistanceHighScore"));
 		}
 	}
-}
-
-public class LevelRunTests
-{
-	private const string TutorialSeen = "Tutorial=string=Seen";
-
-	private static Play Run(Play play, params string[] options)
-	{
-		play.Start(options);
-		play.Run("wait 1", "tap Play", "wait 1.5", "tap Level 1", "wait 2.5", "hold 0.3");
-		return play;
-	}
-
-	private static void UntilGameOver(Play play)
-	{
-		for (int i = 0; i < 200 && !GameManager.instance.isGameOver; i++)
-			play.Run("wait 1");
-		Assert.True(GameManager.instance.isGameOver);
-	}
-
-	private static Transform Wheel
-	{
-		get { return Play.Find("ShipWheel").transform; }
-	}
 
 	[Fact]
 	public void Job18_PauseResumeRestartAndBackToTheMenuWithTheInterstitial()
@@ -301,11 +277,7 @@ public class LevelRunTests
 		using (Play play = Run(new Play().Prefs(progress)))
 		{
 			play.Run("wait 1");
-			Transform pool = Play.Find("BeerMugs").transform;
-			GameObject mug = Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i).gameObject).First(g => !g.activeSelf);
-			mug.SetActive(true);
-			mug.transform.position = Wheel.position;
-			play.Run("wait 0.05");
+			Plant(play, "BeerMugs");
 			Assert.Equal("10", play.Pref("MugsTotal"));
 
 			play.Run("tap Pause", "tap Menu", "wait 0.1");
