@@ -105,7 +105,7 @@ namespace Example
 			// The popups, before their own camera.
 			Purchase purchase = BuildPurchasePopup(touchHandler, popupCamera);
 			GameObject playGamesPopup = BuildPlayGamesPopup(touchHandler, popupCamera);
-			GameObject shipSelectionPopup = BuildShipSelectionPopup(touchHandler, popupCamera, purchase.buy, chooseSound);
+			GameObject shipSelectionPopup = BuildShipSelectionPopup(touchHandler, popupCamera, chooseSound);
 
 			// The main menu: MenuElementsPosition places its stones, rocks, hut, tree and roadsign
 			// against the screen's edges.
@@ -315,7 +315,7 @@ namespace Example
 		}
 
 		// The options' ship selection: the ships' pictures to page through and Choose.
-		private static GameObject BuildShipSelectionPopup(ButtonTouchHandler touchHandler, Camera popupCamera, ShopBuyButton buy, AudioSource chooseSound)
+		private static GameObject BuildShipSelectionPopup(ButtonTouchHandler touchHandler, Camera popupCamera, AudioSource chooseSound)
 		{
 			GameObject popup = Kit.Obj("Ship Selection Popup", null, PopupPosition.x, PopupPosition.y);
 			CharactersForPurchaseContainer board = Board(Kit.Image("Board", popup.transform, 0f, 0f, 10f, 8f).gameObject, Ships, "Select ");
@@ -329,7 +329,6 @@ namespace Example
 				arrow.characterSpriteRenderer = character;
 				arrow.shipSelectionContainer = board;
 				arrow.shipSelectionCharacterObjectScript = characterObject;
-				arrow.shopBuyButton = buy;
 			}
 			ShipSelectionChooseButton choose = Button<ShipSelectionChooseButton>("Choose", popup.transform, 0f, -3f, 2f, 1f);
 			choose.popup = popup;

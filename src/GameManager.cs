@@ -302,22 +302,22 @@ public class GameManager : MonoBehaviour {
                     }
                     else
                     {
-                        AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger4, kegsSoFar / 1000f);
+                        AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger4, kegsSoFar / 1000f * 100f);
                     }
                 }
                 else
                 {
-                    AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger3, kegsSoFar / 500f);
+                    AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger3, kegsSoFar / 500f * 100f);
                 }
             }
             else
             {
-                AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger2, kegsSoFar / 200f);
+                AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger2, kegsSoFar / 200f * 100f);
             }
         }
         else
         {
-            AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger1, kegsSoFar / 100f);
+            AchievementsManager.ReportAchievement(AchievementsManager.ACH_Keg_Monger1, kegsSoFar / 100f * 100f);
         }
         if (mugsSoFar > 1000)
         {
@@ -334,22 +334,22 @@ public class GameManager : MonoBehaviour {
                     }
                     else
                     {
-                        AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger4, mugsSoFar / 10000f);
+                        AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger4, mugsSoFar / 10000f * 100f);
                     }
                 }
                 else
                 {
-                    AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger3, mugsSoFar / 5000f);
+                    AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger3, mugsSoFar / 5000f * 100f);
                 }
             }
             else
             {
-                AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger2, mugsSoFar / 2000f);
+                AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger2, mugsSoFar / 2000f * 100f);
             }
         }
         else
         {
-            AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger1, mugsSoFar / 1000f);
+            AchievementsManager.ReportAchievement(AchievementsManager.ACH_Mug_Monger1, mugsSoFar / 1000f * 100f);
         }
 
     }

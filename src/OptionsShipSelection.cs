@@ -37,8 +37,8 @@ public class OptionsShipSelection : UIButton
 	}
 
 	/// <summary>
-	/// Shows the selection popup with the saved ship's sprite. If "ship" is unset or matches no
-	/// Character, the sprite is left as it was.
+	/// Shows the selection popup with the saved ship's sprite and character. If "ship" is unset or matches no
+	/// Character, both are left as they were.
 	/// </summary>
 	public override void OnTouchUp()
 	{
@@ -53,6 +53,7 @@ public class OptionsShipSelection : UIButton
 	            _characterContainerSpriteRenderer.sprite = shipSelectionBoard.GetComponent<CharactersForPurchaseContainer>()
 	                    .characterSprites.Where(c => c.character == (Character) characters.GetValue(i)).First()
 	                    .sprite;
+	            characterContainer.GetComponent<ShipSelectionCharacterObjectScript>().currentCharacter = (Character) characters.GetValue(i);
 	        }
 	    }
     }

@@ -110,7 +110,10 @@ public class ShipSelectionNavigationButton : UIButton {
 	void SetCurrentCharacter(Character character)
 	{
 		shipSelectionCharacterObjectScript.currentCharacter = character;
-		shopBuyButton.CurrentCharacter = character;
+		if (shopBuyButton != null)
+		{
+			shopBuyButton.CurrentCharacter = character;
+		}
 	}
 
 	#endregion

@@ -195,7 +195,7 @@ public class LevelTests
 	[InlineData(15500, 9, 41, "9000+", "8+", "40+")]
 	public void TheEndOfARunIsReportedInBuckets(int distance, int kegs, int mugs, string distanceBucket, string kegBucket, string mugBucket)
 	{
-		using (Play play = Run(new Play().Prefs(TutorialSeen, "DistanceHighScore=int=5000")))
+		using (Play play = Run(new Play().Prefs(TutorialSeen, "DistanceHighScore=int=5000", "total_kegs_collected=int=50", "total_mugs_collected=int=500")))
 		{
 			PlayGamesPlatform platform = (PlayGamesPlatform)Social.Active;
 			platform.achievements.Clear();
@@ -216,6 +216,8 @@ public class LevelTests
 			Assert.Equal(distance >= 10000, platform.achievements.ContainsKey(AchievementsManager.ACH_Far_Away_From_Home_10000));
 			Assert.Equal(distance >= 15000, platform.achievements.ContainsKey(AchievementsManager.ACH_Far_Away_From_Home_15000));
 			Assert.False(platform.achievements.ContainsKey(AchievementsManager.ACH_Edge_Of_The_World));
+			Assert.Equal(50 + kegs, platform.achievements[AchievementsManager.ACH_Keg_Monger1].percentCompleted, 3);
+			Assert.Equal((500 + mugs) / 10.0, platform.achievements[AchievementsManager.ACH_Mug_Monger1].percentCompleted, 3);
 			Assert.Equal(System.Math.Max(distance, 5000).ToString(), play.Pref("DistanceHighScore"));
 		}
 	}

@@ -138,8 +138,10 @@ public class MenuTests
 		{
 			play.Run("tap Options", "wait 1.5", "tap Ship Selection");
 			Assert.Contains("Ship Selection Popup/Character: sprite Select SpaceGriffin ", play.Run("show"));
+			play.Run("tap Choose");
+			Assert.Equal("SpaceGriffin", play.Pref("ship"));
 
-			play.Run("tap Ship Selection Popup/Next", "tap Ship Selection Popup/Next", "tap Ship Selection Popup/Previous", "tap Choose");
+			play.Run("tap Ship Selection", "tap Ship Selection Popup/Next", "tap Ship Selection Popup/Next", "tap Ship Selection Popup/Previous", "tap Choose");
 
 			Assert.Equal("SvenSurfer", play.Pref("ship"));
 			Assert.False(Active("Ship Selection Popup"));
@@ -158,9 +160,6 @@ public class MenuTests
 			play.Run("tap Options", "wait 1.5", "tap Ship Selection", "tap Ship Selection Popup/" + button, "tap Choose");
 
 			Assert.Equal(chosen, play.Pref("ship"));
-			// The store sells neither the first nor the special ship, so showing one fails its price
-			// lookup, after the choice is kept.
-			play.ExpectErrors(chosen == "OceanDrake" || chosen == "FireEater" ? 1 : 0);
 		}
 	}
 

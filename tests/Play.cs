@@ -20,13 +20,6 @@ public sealed class Play : IDisposable
 	private readonly TextWriter _console = Console.Out;
 	private Commands _commands;
 	private int _read;
-	private int _expectedErrors;
-
-	public void ExpectErrors(int count)
-	{
-		_expectedErrors = count;
-	}
-
 	public Play()
 	{
 		Directory.CreateDirectory(Data);
@@ -85,11 +78,11 @@ public sealed class Play : IDisposable
 		return go.GetComponent<T>();
 	}
 
-	/// <summary>Every launch ends with no script exception printed, unless the test expects some.</summary>
+	/// <summary>Every launch ends with no script exception printed.</summary>
 	public void Dispose()
 	{
 		Console.SetOut(_console);
-		Assert.Equal(_expectedErrors, Engine.Errors.Count);
+		Assert.Empty(Engine.Errors);
 		try
 		{
 			Directory.Delete(Data, true);
