@@ -47,6 +47,8 @@ namespace Example
 			}
 			if (scene == null || data == null)
 				throw new ArgumentException("an option lacks its value");
+			if (new[] { "1", "2", "3", "Tutorial", "Level", "SerpentLevel" }.Contains(scene))
+				throw new ArgumentException("scene " + scene + " opens from the menu or the map: start at 0, 4 to 7, TestScene or TestLoader");
 
 			Engine.Reset();
 			Engine.SetPlatform(platform);
@@ -230,6 +232,8 @@ namespace Example
 				if (what != null)
 					Console.WriteLine(PathOf(t) + ": " + what + " at " + (Vector2)t.position);
 			}
+			foreach (AudioSource audio in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.clip != null))
+				Console.WriteLine(PathOf(audio.transform) + ": audio " + audio.clip.name + (audio.isPlaying ? " playing" : " stopped") + ", volume " + audio.volume.ToString(CultureInfo.InvariantCulture) + (audio.mute ? ", muted" : ""));
 		}
 
 		private static float Seconds(string[] words, int index)

@@ -357,7 +357,7 @@ public class LevelTests
 			Assert.Equal("shipwreck_theme", music.clip.name);
 			Assert.False(music.isPlaying);
 			play.Run("hold 0.3", "wait 3");
-			Assert.True(music.isPlaying);
+			Assert.Contains("AudioManager/Music: audio shipwreck_theme playing, volume 1\n", play.Run("show").Replace("\r", ""));
 
 			PlayerPrefs.SetInt("Music", 0);
 			play.Run("wait 0.1");
@@ -366,7 +366,7 @@ public class LevelTests
 			AudioSource serpent = Play.Find<AudioSource>("Serpent");
 			Assert.Equal("serpent_growl", serpent.clip.name);
 			float distance = Wheel.position.x - serpent.transform.position.x;
-			Assert.Equal(1f - distance / 150f, serpent.volume, 1);
+			Assert.Equal(Mathf.Clamp01(1f - distance / 150f), serpent.volume, 1);
 
 			UntilGameOver(play);
 			play.Run("wait 3.5");

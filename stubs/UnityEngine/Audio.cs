@@ -17,13 +17,20 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
+		private float _volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake;
 		[NonSerialized] private bool _playing;
 		[NonSerialized] private float _startedAt;
+
+		// Kept between 0 and 1, as Unity keeps it.
+		public float volume
+		{
+			get { return _volume; }
+			set { _volume = Mathf.Clamp01(value); }
+		}
 
 		public bool isPlaying
 		{
