@@ -206,6 +206,7 @@ public class MenuTests
 
 			UnityPurchasing.CompletePurchase("6 In 1 Bundle");
 			Assert.All(StoreManager.characterPurchaseID.Keys, c => Assert.Equal("Unlocked", play.Pref(c + "State")));
+			Assert.Equal("FirstUnlock", play.Pref("SerpentState"));
 			Assert.Contains(AchievementsManager.ACH_Collector, platform.achievements.Keys);
 
 			Assert.False(ApplicationManager.instance.AreAdsRemoved);

@@ -119,24 +119,6 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void TheBundleUnlocksEveryProductOfTheStore()
-	{
-		using (Play play = Launch())
-		{
-			Local platform = SignedInPlatform();
-			Create<StoreManager>();
-			play.Run("wait 0.05");
-
-			StoreManager.UnlockProduct("bundle_1");
-
-			foreach (Character character in StoreManager.androidCharacterPurchaseID.Keys)
-				Assert.Equal("Unlocked", play.Pref(character + "State"));
-			Assert.Equal("FirstUnlock", play.Pref("SerpentState"));
-			Assert.Contains(AchievementsManager.ACH_Collector, platform.achievements.Keys);
-		}
-	}
-
-	[Fact]
 	public void AchievementsAreSentOnlyAboveTheKnownProgress()
 	{
 		using (Play play = Launch())

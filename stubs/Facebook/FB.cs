@@ -14,7 +14,6 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		private const string DefaultUserLine = "100001\tLocal Player\t0";
-		private const int DefaultPictureSize = 50;
 
 		private class User
 		{
@@ -150,7 +149,7 @@ namespace Facebook.Unity
 				return new GraphResult
 				{
 					ResultDictionary = new Dictionary<string, object>(),
-					Texture = new Texture2D(FormInt(formData, "width", DefaultPictureSize), FormInt(formData, "height", DefaultPictureSize))
+					Texture = new Texture2D(FormInt(formData, "width"), FormInt(formData, "height"))
 				};
 			}
 			if (edge == "feed" && method == HttpMethod.POST && me)
@@ -205,15 +204,9 @@ namespace Facebook.Unity
 			return new GraphResult { Error = message };
 		}
 
-		private static int FormInt(IDictionary<string, string> formData, string key, int fallback)
+		private static int FormInt(IDictionary<string, string> formData, string key)
 		{
-			string text;
-			int value;
-			if (formData != null && formData.TryGetValue(key, out text) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) && value > 0)
-			{
-				return value;
-			}
-			return fallback;
+			return int.Parse(formData[key], CultureInfo.InvariantCulture);
 		}
 
 		// Blank lines are skipped; a missing name is the id, a missing or unreadable score is 0.

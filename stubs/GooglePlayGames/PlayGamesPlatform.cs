@@ -46,7 +46,7 @@ namespace GooglePlayGames
 			}
 		}
 
-		public override void ShowAchievementsUI()
+		public void ShowAchievementsUI()
 		{
 			if (achievements.Count == 0)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: it keeps the parameters, layer weights and speed it is asked for.
+// Stand-in for Unity's Animator: it keeps the parameters and speed it is asked for.
 // Nothing animates; instead the host attaches to a parameter what the clip it plays would fire: a
 // method sent to this object after a delay, or the exit of a state, which reaches the attached
 // StateMachineBehaviours.
@@ -30,7 +30,6 @@ namespace UnityEngine
 		public List<ClipEvent> clipEvents = new List<ClipEvent>();
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		[NonSerialized] private Dictionary<string, object> _parameters = new Dictionary<string, object>();
-		[NonSerialized] private Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
 		[NonSerialized] private Dictionary<string, int> _plays = new Dictionary<string, int>();
 
 		private int Plays(string parameter)
@@ -77,7 +76,6 @@ namespace UnityEngine
 
 		public void SetLayerWeight(int layerIndex, float weight)
 		{
-			_layerWeights[layerIndex] = weight;
 		}
 
 		/// <summary>Host side: when the parameter is set to the value (a trigger counts as true; an

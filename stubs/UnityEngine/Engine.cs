@@ -73,7 +73,7 @@ namespace UnityEngine
 		internal static int screenWidth = 1920;
 		internal static int screenHeight = 1080;
 		internal static RuntimePlatform platform = RuntimePlatform.Android;
-		internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
+		internal static string dataPath;
 
 		/// <summary>What scripts threw, as printed; the frame goes on after each, as in Unity.</summary>
 		public static readonly List<string> Errors = new List<string>();
@@ -492,7 +492,7 @@ namespace UnityEngine
 		}
 
 		// Calls a message on one behaviour; a method returning IEnumerator runs as a coroutine.
-		internal static bool Send(MonoBehaviour target, string name, object argument, bool hasArgument)
+		internal static bool Send(MonoBehaviour target, string name, object argument)
 		{
 			MethodInfo method = FindMethod(target.GetType(), name);
 			if (method == null)
@@ -520,7 +520,7 @@ namespace UnityEngine
 		{
 			MonoBehaviour mono = target as MonoBehaviour;
 			if (mono != null)
-				Send(mono, name, argument, argument != null);
+				Send(mono, name, argument);
 		}
 
 		private static readonly HashSet<string> _frameMessages = new HashSet<string> { "Update", "LateUpdate", "FixedUpdate", "OnGUI" };
@@ -551,7 +551,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					Send(mono, name, argument, true);
+					Send(mono, name, argument);
 				}
 			}
 		}
@@ -564,7 +564,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mono in go.components.OfType<MonoBehaviour>().ToList())
 			{
 				if (!mono.destroyed)
-					received |= Send(mono, name, argument, argument != null);
+					received |= Send(mono, name, argument);
 			}
 			if (!received)
 				Debug.Log("SendMessage " + name + " has no receiver!");
@@ -583,7 +583,7 @@ namespace UnityEngine
 						continue;
 					mono.started = true;
 					any = true;
-					Send(mono, "Start", null, false);
+					Send(mono, "Start", null);
 				}
 			}
 		}
@@ -694,7 +694,7 @@ namespace UnityEngine
 
 		internal static void Invoke(MonoBehaviour owner, string methodName, float delay)
 		{
-			After(owner, delay, () => Send(owner, methodName, null, false));
+			After(owner, delay, () => Send(owner, methodName, null));
 		}
 
 		internal static void After(Component owner, float delay, Action action)

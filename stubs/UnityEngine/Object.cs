@@ -77,11 +77,6 @@ namespace UnityEngine
 				go.transform.root.gameObject.SetScene(Engine.persistentScene);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, null, null);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Cloner.Clone(original, position, rotation);
@@ -131,8 +126,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return _transform; } }
-
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 
@@ -237,20 +230,9 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return owner.GetComponentInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>()

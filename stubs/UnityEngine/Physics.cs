@@ -131,7 +131,7 @@ namespace UnityEngine
 			if (!go.activeInHierarchy)
 				return;
 			foreach (MonoBehaviour mono in go.components.OfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled).ToList())
-				Engine.Send(mono, "OnTriggerEnter2D", other, true);
+				Engine.Send(mono, "OnTriggerEnter2D", other);
 		}
 	}
 }

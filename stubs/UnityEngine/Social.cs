@@ -16,7 +16,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -27,7 +26,6 @@ namespace UnityEngine.SocialPlatforms
 		void LoadAchievements(Action<IAchievement[]> callback);
 		void ReportScore(long score, string board, Action<bool> callback);
 		void ShowLeaderboardUI();
-		void ShowAchievementsUI();
 	}
 
 	public class Achievement : IAchievement
@@ -101,11 +99,6 @@ namespace UnityEngine.SocialPlatforms
 		public virtual void ShowLeaderboardUI()
 		{
 			Debug.Log("Leaderboard shown");
-		}
-
-		public virtual void ShowAchievementsUI()
-		{
-			Debug.Log("Achievements shown");
 		}
 	}
 }
