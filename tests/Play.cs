@@ -20,6 +20,7 @@ public sealed class Play : IDisposable
 	private readonly TextWriter _console = Console.Out;
 	private Commands _commands;
 	private int _read;
+
 	public Play()
 	{
 		Directory.CreateDirectory(Data);
