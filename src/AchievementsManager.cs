@@ -382,7 +382,7 @@ public class AchievementsManager
 		// If the id is not in the list, the achievement counts as 0% complete, so any positive
 		// progress is still reported.
 		IAchievement achievement = LoadedAchievements == null ? null : LoadedAchievements.Where (a => a.id == achievementID).FirstOrDefault (); //Find achievement with achievementID in LoadedAchievements
-		float currentProgress = achievement != null ? achievement.percentCompleted : 0f; //If achievement is found with given achievementID, grab progress percentage, 
+		float currentProgress = achievement != null ? (float)achievement.percentCompleted : 0f; //If achievement is found with given achievementID, grab progress percentage, 
 																							//if else, set currentProgress to 0
 
 		Debug.Log (achievementID + " loaded. ");

@@ -33,7 +33,7 @@ public class GameCamera : MonoBehaviour {
 	void LateUpdate () {
 		offset = offsetPercentFor16_9 / Camera.main.aspect * originAspect;
 		if(!LevelBeginning.wasShipKickedOff) {
-			shipSprites.transform.rotation = new Quaternion (0, 0, 0.0f, 0.0f);
+			shipSprites.transform.rotation = Quaternion.identity;
 		}
 		else if(GameManager.instance.isGameOver) {
 			if(snakeShip.gameObject.activeInHierarchy){

@@ -193,8 +193,8 @@ public class GetFacebookScores : MonoBehaviour
         //Rebuild the "scrollable area"
 		highScoreSV.cellSize = 1.3f;
         // Four rows fit without scrolling, so 10 phone cells give (10 - 4) * 1.3 = 7.8. index
-        // counts cells in both layouts.
-        highScoreSV.maxOffset = (index-4) * 1.3f;
+        // counts cells; the tablet's two columns hold (index + 1) / 2 rows.
+        highScoreSV.maxOffset = ((ApplicationManager.instance.isIpad ? (index + 1) / 2 : index) - 4) * 1.3f;
 
         if (highScoreSV.maxOffset < 0) highScoreSV.maxOffset = 0;
 	}

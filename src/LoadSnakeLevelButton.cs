@@ -7,16 +7,19 @@ public class LoadSnakeLevelButton : UIButton {
 
 	public override void OnTouchUp()
 	{
-		SetOriginalImage();
-		shipSpritesAnimator.SetTrigger("backButtonPressed");
-		StartCoroutine(LoadingCoroutine());
+		if (!MenuManager.isLevelLoadingButtonPressed)
+		{
+			SetOriginalImage();
+			MenuManager.isLevelLoadingButtonPressed = true;
+			shipSpritesAnimator.SetTrigger("backButtonPressed");
+			StartCoroutine(LoadingCoroutine());
+		}
 	}
 
 	private IEnumerator LoadingCoroutine()
 	{
 		yield return new WaitForSeconds(2);
-		// Loads scene 3 after the ship exit animation. This button sets no guard flag, so repeat
-		// taps start more loads.
+		// Loads scene 3 after the ship exit animation; the shared flag ignores repeat taps.
 		AsyncOperation async = SceneManager.LoadSceneAsync(3);
 		while (!async.isDone)
 		{

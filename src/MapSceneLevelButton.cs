@@ -309,12 +309,10 @@ public class MapSceneLevelButton : UIButton
                     this.requirement1Checkbox.GetComponent<MapParchmentRequirementState>().done :
                     this.requirement1Checkbox.GetComponent<MapParchmentRequirementState>().notDone;
 
-                    // An unmet second requirement takes its notDone sprite from the first
-                    // checkbox's component.
                     this.requirement2Checkbox.GetComponent<SpriteRenderer>().sprite =
                     UnlockingManager.instance.currentRequirementStates[UnlockingRequirement.Distance] ?
                     this.requirement2Checkbox.GetComponent<MapParchmentRequirementState>().done :
-                    this.requirement1Checkbox.GetComponent<MapParchmentRequirementState>().notDone;
+                    this.requirement2Checkbox.GetComponent<MapParchmentRequirementState>().notDone;
 
                     this.requirement3Checkbox.GetComponent<SpriteRenderer>().sprite =
                     UnlockingManager.instance.currentRequirementStates[UnlockingRequirement.MugsTotal] ?
@@ -337,7 +335,7 @@ public class MapSceneLevelButton : UIButton
                     this.requirement2Checkbox.GetComponent<SpriteRenderer>().sprite =
                     UnlockingManager.instance.currentRequirementStates[UnlockingRequirement.Distance] ?
                     this.requirement2Checkbox.GetComponent<MapParchmentRequirementState>().done :
-                    this.requirement1Checkbox.GetComponent<MapParchmentRequirementState>().notDone;
+                    this.requirement2Checkbox.GetComponent<MapParchmentRequirementState>().notDone;
 
                     this.requirement3Checkbox.GetComponent<SpriteRenderer>().sprite =
                     UnlockingManager.instance.currentRequirementStates[UnlockingRequirement.MugsSingleRun] ?

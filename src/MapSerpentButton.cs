@@ -24,8 +24,7 @@ public class MapSerpentButton : UIButton
 
     public override void OnTouchUp()
     {
-        // Uses the shared loading flag of the level buttons, but this button never sets it to
-        // true.
+        // Uses the shared loading flag of the level buttons; the loading coroutine sets it.
         if (((int)state) == ((int)LockState.Locked) && !MapSceneLevelButton.isLoadingLevel)
         {
             DeactivateMapColliders();
@@ -40,6 +39,7 @@ public class MapSerpentButton : UIButton
 
     private IEnumerator LoadingCoroutine()
     {
+        MapSceneLevelButton.isLoadingLevel = true;
         yield return new WaitForSeconds(2f);
         AsyncOperation async = SceneManager.LoadSceneAsync(3);
 

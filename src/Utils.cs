@@ -34,6 +34,9 @@ public static class Utils
         {
             int readThisTime = Math.Min(buffer.Length, numBytes);
             int numRead = src.Read(buffer, 0, readThisTime);
+            // At end of stream it stops with the bytes it got.
+            if (numRead <= 0)
+                break;
             // Only numRead bytes are written, because Read can return fewer than asked.
             dst.Write(buffer, 0, numRead);
             numBytes -= numRead;

@@ -148,8 +148,8 @@ public class VerticalScrollView : MonoBehaviour {
         int prevOffset = (int)(previousOffset.y / cellSize);
         // Truncating division gives a cell index, for example y 2.5 with cellSize 1 is cell 2.
         int newOffsetInt = (int)(_offset.localPosition.y / cellSize);
-        // Check if we don't have enough colums
-        if (_offset.childCount < prevOffset && _offset.childCount < newOffsetInt)
+        // Check if we have enough colums
+        if (_offset.childCount > prevOffset && _offset.childCount > newOffsetInt)
         {
             // Check that the offset has actually been changed
             if (newOffsetInt != prevOffset)

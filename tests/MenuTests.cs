@@ -250,6 +250,10 @@ public class MenuTests
 			Transform offset = Play.Find("Offset").transform;
 			play.Run("swipe Scores 0 200");
 			Assert.True(offset.localPosition.y > 0f);
+			play.Run("swipe Scores 0 400", "wait 1");
+			Assert.False(offset.GetChild(0).gameObject.activeSelf);
+			play.Run("swipe Scores 0 -800", "wait 1");
+			Assert.True(offset.GetChild(0).gameObject.activeSelf);
 
 			play.Run("tap Facebook Login", "wait 0.1");
 			Assert.False(global::Facebook.Unity.FB.IsLoggedIn);

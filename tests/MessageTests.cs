@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 public class MessageTests
@@ -57,5 +58,9 @@ public class MessageTests
 		Utils.CopyToStream(new MemoryStream(data), destination, new byte[7], 90);
 
 		Assert.Equal(data.Take(90).ToArray(), destination.ToArray());
+
+		MemoryStream shortCopy = new MemoryStream();
+		Assert.True(Task.Run(() => Utils.CopyToStream(new MemoryStream(data, 0, 5), shortCopy, new byte[7], 10)).Wait(5000));
+		Assert.Equal(data.Take(5).ToArray(), shortCopy.ToArray());
 	}
 }

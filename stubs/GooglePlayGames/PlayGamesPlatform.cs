@@ -55,7 +55,7 @@ namespace GooglePlayGames
 			}
 			foreach (Achievement achievement in achievements.Values)
 			{
-				Debug.Log("Play Games achievement '" + achievement.id + "': " + achievement.percentCompleted + "%");
+				Debug.Log("Play Games achievement '" + achievement.id + "': " + (float)achievement.percentCompleted + "%");
 			}
 		}
 	}

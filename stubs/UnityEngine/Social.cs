@@ -11,7 +11,7 @@ namespace UnityEngine.SocialPlatforms
 	public interface IAchievement
 	{
 		string id { get; set; }
-		float percentCompleted { get; set; }
+		double percentCompleted { get; set; }
 	}
 
 	public interface ILocalUser
@@ -31,7 +31,7 @@ namespace UnityEngine.SocialPlatforms
 	public class Achievement : IAchievement
 	{
 		public string id { get; set; }
-		public float percentCompleted { get; set; }
+		public double percentCompleted { get; set; }
 	}
 
 	public class LocalUser : ILocalUser
@@ -70,7 +70,7 @@ namespace UnityEngine.SocialPlatforms
 				achievement = new Achievement { id = achievementID };
 				achievements.Add(achievementID, achievement);
 			}
-			achievement.percentCompleted = Math.Max(achievement.percentCompleted, (float)progress);
+			achievement.percentCompleted = Math.Max(achievement.percentCompleted, progress);
 			callback(true);
 		}
 
