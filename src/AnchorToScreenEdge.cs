@@ -19,36 +19,36 @@ public class AnchorToScreenEdge : MonoBehaviour
     public float xPercent;
     public float yPercent;
 
-    private SpriteRenderer _rndrr;
+    private SpriteRenderer _spriteRenderer;
 
     void Start()
     {
         if (cam == null) cam = Camera.main;
-        _rndrr = GetComponent<SpriteRenderer>();
+        _spriteRenderer = GetComponent<SpriteRenderer>();
         Vector3 currentPos = transform.position;
         Vector3 targetPos = transform.position;
         // Compares the enum as bit flags: RIGHT is 1 and BOTTOM is 2. TopLeft is 0, so its masks
         // are always zero.
         if ((edge & ScreenEdge.TopRight) == 0)
         {
-            currentPos.x = _rndrr.bounds.min.x;
+            currentPos.x = _spriteRenderer.bounds.min.x;
             // The percent is an inset from the screen edge; the sprite's matching bound edge is
             // moved onto that point.
             targetPos.x = (this.xPercent / 100f) * cam.pixelWidth;
         }
         else
         {
-            currentPos.x = _rndrr.bounds.max.x;
+            currentPos.x = _spriteRenderer.bounds.max.x;
             targetPos.x = (1f - this.xPercent / 100f) * cam.pixelWidth;
         }
         if ((edge & ScreenEdge.BottomLeft) == 0)
         {
-            currentPos.y = _rndrr.bounds.max.y;
+            currentPos.y = _spriteRenderer.bounds.max.y;
             targetPos.y = (1f - this.yPercent / 100f) * cam.pixelHeight;
         }
         else
         {
-            currentPos.y = _rndrr.bounds.min.y;
+            currentPos.y = _spriteRenderer.bounds.min.y;
             targetPos.y = (this.yPercent / 100f) * cam.pixelHeight;
         }
 

@@ -21,7 +21,7 @@ public class EndlessRotator : MonoBehaviour {
 
 	public Transform ship;
 	public IEndlessRotatorDataSource dataSource;
-	public IEndlessRotatorDelegate dlgt;
+	public IEndlessRotatorDelegate rotatorDelegate;
 	public PrefabComponentType prefabType;
 	/// <summary>
 	/// How many pieces must stay behind the ship before recycling may begin.
@@ -176,16 +176,16 @@ public class EndlessRotator : MonoBehaviour {
 			first = first.next;
 			last = last.next;
 
-			if(dlgt != null) {
-				dlgt.ObjectWillRotate(firstObj);
+			if(rotatorDelegate != null) {
+				rotatorDelegate.ObjectWillRotate(firstObj);
 			}
 			// Places the piece right after the previous last one; with sprites centred, this puts
 			// the two edge to edge.
 			firstObj.transform.position = lastObj.transform.position
 				 + new Vector3 ( CalculateWidth(prefabType, lastObj), 0f);
 
-			if(dlgt != null) {
-				dlgt.ObjectDidRotate(firstObj);
+			if(rotatorDelegate != null) {
+				rotatorDelegate.ObjectDidRotate(firstObj);
 			}
 		}
 	}

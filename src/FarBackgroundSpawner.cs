@@ -14,7 +14,7 @@ public class FarBackgroundSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEnd
 	void Start () {
 
 		backgroundRotator.dataSource = this;
-		backgroundRotator.dlgt = this;
+		backgroundRotator.rotatorDelegate = this;
 		backgroundRotator.StartRotating (PrefabComponentType.Sprite);
 	}
 

@@ -53,7 +53,7 @@ public class GenericPrefabSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEnd
     void Start()
     {
         rotator.dataSource = this;
-        rotator.dlgt = this;
+        rotator.rotatorDelegate = this;
         // The data source and delegate must be assigned before StartRotating, since rotation asks
         // them for objects.
         rotator.StartRotating(PrefabComponentType.MultipleSprites);

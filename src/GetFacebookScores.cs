@@ -74,9 +74,9 @@ public class GetFacebookScores : MonoBehaviour
             {
                 bool thereis = false;
 
-                foreach (string permissionIndex in permissions)
+                foreach (string grantedPermission in permissions)
                 {
-                    if (permissionIndex.Equals(permission)) thereis = true;
+                    if (grantedPermission.Equals(permission)) thereis = true;
                 }
 
                 if (!thereis)
@@ -122,18 +122,18 @@ public class GetFacebookScores : MonoBehaviour
 			List<FBScore> list = new List<FBScore>();
 
 			// Each entry must carry a "score" and a "user" dictionary with "name" and "id".
-			foreach(IDictionary dataIndex in dataList)
+			foreach(IDictionary entry in dataList)
 			{
 				FBScore score = new FBScore();
 
-				score.score = System.Convert.ToInt32(dataIndex["score"]);
+				score.score = System.Convert.ToInt32(entry["score"]);
 
-				IDictionary user = dataIndex["user"] as IDictionary;
+				IDictionary user = entry["user"] as IDictionary;
 				score.username = user["name"] as string;
 				score.id = user["id"] as string;
 
                 //If that's me, then update the score
-                int score2 = PlayerPrefs.GetInt("DistanceHighScore", 0);
+                int localHighScore = PlayerPrefs.GetInt("DistanceHighScore", 0);
 
 
 
@@ -142,9 +142,9 @@ public class GetFacebookScores : MonoBehaviour
                 if (Facebook.Unity.AccessToken.CurrentAccessToken.UserId == score.id) {
                     
 					//just to make sure that this is not accidently depleted
-					if (score.score < score2) {
-						FacebookScore.SubmitHighScore(score2);
-						score.score = score2;
+					if (score.score < localHighScore) {
+						FacebookScore.SubmitHighScore(localHighScore);
+						score.score = localHighScore;
 					}
                 }
 

@@ -111,7 +111,7 @@ public class LevelSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEndlessRota
 		}
 
 		seaFragmentRotator.dataSource = this;
-		seaFragmentRotator.dlgt = this;
+		seaFragmentRotator.rotatorDelegate = this;
 
 		seaFragmentRotator.StartRotating(PrefabComponentType.Sprite);
 	}
@@ -302,33 +302,33 @@ public class LevelSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEndlessRota
 	{
 		SeaSegmentCollider.SeaColliderMeta result = new SeaSegmentCollider.SeaColliderMeta();
 		
-		string[] collider = curveMeta.text.Split('\n');
+		string[] lines = curveMeta.text.Split('\n');
 		int maxY = 0;
 		
-		for(int i =0;i<collider.Length;++i)
+		for(int i =0;i<lines.Length;++i)
 		{
-			string[] partString = collider[i].Split(' ');
+			string[] partString = lines[i].Split(' ');
 			
 			if(i==0)
 			{
-				int height = System.Convert.ToInt32(partString[1]);
-				result.collider = new SeaSegmentCollider.CollisionPoint[height];
+				int count = System.Convert.ToInt32(partString[1]);
+				result.collider = new SeaSegmentCollider.CollisionPoint[count];
 				result.height = System.Convert.ToInt32(partString[0]);
 			}
 			else if(partString.Length == 3)
 			{
 				
-				SeaSegmentCollider.CollisionPoint curveLength = new SeaSegmentCollider.CollisionPoint();
-				curveLength.y = System.Convert.ToInt32(partString[0]);
+				SeaSegmentCollider.CollisionPoint point = new SeaSegmentCollider.CollisionPoint();
+				point.y = System.Convert.ToInt32(partString[0]);
 
-				if (curveLength.y > maxY) {
-					maxY = curveLength.y;
+				if (point.y > maxY) {
+					maxY = point.y;
 				}
 
 				// Stored as (x, y) from the third and second fields.
-				curveLength.direction = new Vector2(System.Convert.ToInt32(partString[2]) , System.Convert.ToInt32(partString[1]));
+				point.direction = new Vector2(System.Convert.ToInt32(partString[2]) , System.Convert.ToInt32(partString[1]));
 				
-				result.collider[i-1] = curveLength;
+				result.collider[i-1] = point;
 			}
 		}
 

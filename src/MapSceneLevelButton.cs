@@ -295,7 +295,7 @@ public class MapSceneLevelButton : UIButton
     /// Tick marks come from the unlocking manager's own current states, not from the dictionary
     /// passed in. Only the next level to unlock can show any ticks.
     /// </summary>
-    private void SetRequirementStateCheckboxes(Dictionary<UnlockingRequirement, int> currentRequirementStates)
+    private void SetRequirementStateCheckboxes(Dictionary<UnlockingRequirement, int> requirements)
     {
         if (UnlockingManager.instance.nextToUnlock == levelName)
         {

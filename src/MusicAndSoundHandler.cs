@@ -6,7 +6,7 @@ public class MusicAndSoundHandler : MonoBehaviour {
     public AudioType audioType;
 
     private AudioSource _audioSource;
-    private bool _audio;
+    private bool _isMuted;
 
     void Start ()
     {
@@ -16,21 +16,21 @@ public class MusicAndSoundHandler : MonoBehaviour {
 
     void Update ()
     {
-        // _audio is true when the setting is off, which includes a missing key. Other AudioType
+        // _isMuted is true when the setting is off, which includes a missing key. Other AudioType
         // values keep the previous value.
         if (audioType == AudioType.Music)
         {
-            _audio = PlayerPrefs.GetInt("Music") == 0;
+            _isMuted = PlayerPrefs.GetInt("Music") == 0;
         }
         else if (audioType == AudioType.SoundFX)
         {
-            _audio = PlayerPrefs.GetInt("Sound") == 0;
+            _isMuted = PlayerPrefs.GetInt("Sound") == 0;
         }
 
         // pause/play music/sound as selected by user in settings
         if (_audioSource.isPlaying)
         {
-            if (_audio)
+            if (_isMuted)
             {
                 _audioSource.mute = true;
             }

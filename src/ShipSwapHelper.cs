@@ -21,7 +21,7 @@ public class ShipSwapHelper : StateMachineBehaviour {
     /// The hash is built once from the layer and state names; both must match the animator's full
     /// path. Leaving that state on layer 0 re-enables swipes.
     /// </summary>
-    override public void OnStateExit(Animator _animator, AnimatorStateInfo info, int layerIndex)
+    override public void OnStateExit(Animator animator, AnimatorStateInfo info, int layerIndex)
     {
         if (!_stateHashSet)
         {

@@ -18,7 +18,7 @@ public class ShopItemButton : UIButton
 
     private CharactersForPurchaseContainer _charactersForPurchaseContainer;
     private SpriteRenderer _characterContainerSpriteRenderer;
-    private GameObject _lent;
+    private GameObject _ownedMarker;
 
     #endregion
 
@@ -36,29 +36,29 @@ public class ShopItemButton : UIButton
     {
         _charactersForPurchaseContainer = purchaseBoard.GetComponent<CharactersForPurchaseContainer>();
         _characterContainerSpriteRenderer = characterContainer.GetComponent<SpriteRenderer>();
-        _lent = gameObject.transform.GetChild(0).gameObject;
+        _ownedMarker = gameObject.transform.GetChild(0).gameObject;
         if (!MenuManager.IsCharacterLocked(characterName))
         {
-            _lent.SetActive(true);
+            _ownedMarker.SetActive(true);
         }
         else
         {
-            _lent.SetActive(false);
+            _ownedMarker.SetActive(false);
         }
         UnityIAPManager.PurchaseProcessEnded += OnPurchaseProcessEnded;
     }
 
     void OnEnable()
     {
-        if (_lent != null)
+        if (_ownedMarker != null)
         {
             if (!MenuManager.IsCharacterLocked(characterName))
             {
-                _lent.SetActive(true);
+                _ownedMarker.SetActive(true);
             }
             else
             {
-                _lent.SetActive(false);
+                _ownedMarker.SetActive(false);
             }
         }
     }
@@ -81,7 +81,7 @@ public class ShopItemButton : UIButton
         {
             if (result == PurchaseProcessResult.Success)
             {
-                _lent.SetActive(true);
+                _ownedMarker.SetActive(true);
             }
         }
     }
@@ -89,7 +89,7 @@ public class ShopItemButton : UIButton
     public override void OnTouchUp()
     {
         SetOriginalImage();
-        if (!_lent.activeInHierarchy)
+        if (!_ownedMarker.activeInHierarchy)
         {
             _characterContainerSpriteRenderer.sprite = _charactersForPurchaseContainer.characterSprites
                     .Where(c => c.character == characterName).First()

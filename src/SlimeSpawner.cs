@@ -63,7 +63,7 @@ public class SlimeSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEndlessRota
 	void Start ()
 	{
 		this.slimeRotator.dataSource = this;
-		this.slimeRotator.dlgt = this;
+		this.slimeRotator.rotatorDelegate = this;
 
 		this.slimeRotator.StartRotating(PrefabComponentType.Sprite);
 	}

@@ -20,7 +20,7 @@ public class TrickshotLayersScript : StateMachineBehaviour {
     /// When the base layer leaves the end state, all extra layers are cleared and one random layer
     /// is shown.
     /// </summary>
-    public override void OnStateExit(Animator _anim, AnimatorStateInfo info, int layerIndex) {
+    public override void OnStateExit(Animator animator, AnimatorStateInfo info, int layerIndex) {
 
         if (!stateHashSet) {
             // The hash is built once from the full path, so baseLayerName must match the
@@ -32,11 +32,11 @@ public class TrickshotLayersScript : StateMachineBehaviour {
         if (layerIndex == 0 && (info.fullPathHash == _endStateHash)) {
             //set weight for all other layers (excluding layer 0, since thats the base layer)
             for (int i = 1; i < 1 + extraLayers; i++) {
-                _anim.SetLayerWeight(i, 0f);
+                animator.SetLayerWeight(i, 0f);
             }
 
             //set weight for random layer
-            _anim.SetLayerWeight(Random.Range(0, 1 + extraLayers), 1f);
+            animator.SetLayerWeight(Random.Range(0, 1 + extraLayers), 1f);
         }
     }
 }
