@@ -14,7 +14,7 @@ public class CharacterScript : MonoBehaviour {
         Transform padlock = transform.FindChild("Padlock");
         // Subscribes before the lock check so that a purchase finishing later still unlocks this
         // ship.
-        UnityIAPManager.PurchaseProcessEnded += new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded += OnPurchaseProcessEnded;
 
         if (padlock != null && !MenuManager.IsCharacterLocked(characterName))
         {
@@ -24,9 +24,7 @@ public class CharacterScript : MonoBehaviour {
 
     private void OnDestroy()
     {
-        // A new delegate with the same target and method removes the earlier subscription, since
-        // delegate equality compares target and method.
-        UnityIAPManager.PurchaseProcessEnded -= new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded -= OnPurchaseProcessEnded;
     }
 
     private void OnPurchaseProcessEnded(Character character, PurchaseProcessResult result)

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CharactersForPurchaseContainer : MonoBehaviour
 {
-		public CharactersForPurchaseContainer.CharacterSprites[] characterSprites;
+		public CharacterSprites[] characterSprites;
 
 		[Serializable]
 		public class CharacterSprites

@@ -47,13 +47,13 @@ public class MapBuyButton : UIButton
 
         // Subscribes on each tap, so every tap adds one more handler until this object is
         // destroyed.
-        UnityIAPManager.PurchaseProcessEnded += new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded += OnPurchaseProcessEnded;
         UnityIAPManager.BuyProduct(CurrentCharacter);
     }
 
     private void OnDestroy()
     {
-        UnityIAPManager.PurchaseProcessEnded -= new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded -= OnPurchaseProcessEnded;
     }
 
 

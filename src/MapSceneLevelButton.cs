@@ -43,9 +43,7 @@ public class MapSceneLevelButton : UIButton
 
     public override void OnTouchUp()
     {
-        // The state compare casts both sides to int, which behaves the same as comparing the enum
-        // values directly.
-        if (((int)state) == ((int)LockState.Locked) && !isLoadingLevel)
+        if (state == LockState.Locked && !isLoadingLevel)
         {
             SetRequirementsText();
             // Map colliders are turned off so taps behind the parchment cannot reach other levels;

@@ -25,7 +25,7 @@ public class MapSerpentButton : UIButton
     public override void OnTouchUp()
     {
         // Uses the shared loading flag of the level buttons; the loading coroutine sets it.
-        if (((int)state) == ((int)LockState.Locked) && !MapSceneLevelButton.isLoadingLevel)
+        if (state == LockState.Locked && !MapSceneLevelButton.isLoadingLevel)
         {
             DeactivateMapColliders();
             OpenPopup();
@@ -88,12 +88,12 @@ public class MapSerpentButton : UIButton
 
     private void Start()
     {
-        UnityIAPManager.PurchaseProcessEnded += new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded += OnPurchaseProcessEnded;
     }
 
     private void OnDestroy()
     {
-        UnityIAPManager.PurchaseProcessEnded -= new UnityIAPManager.PurchaseHandler(OnPurchaseProcessEnded);
+        UnityIAPManager.PurchaseProcessEnded -= OnPurchaseProcessEnded;
     }
 
     private void OnPurchaseProcessEnded(Character character, PurchaseProcessResult result)

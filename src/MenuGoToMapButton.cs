@@ -90,7 +90,7 @@ public class MenuGoToMapButton : UIButton
         // if Animator is null all other components are null as well
         if (_shipAnimator == null)
         {
-            _ship = shipParent.gameObject.transform.GetChild(0).gameObject;
+            _ship = shipParent.GetChild(0).gameObject;
             _shipAnimator = _ship.GetComponent<Animator>();
             _shipCharacterScript = _ship.GetComponent<CharacterScript>();
         }

@@ -50,9 +50,9 @@ public class SeaSegmentCollider : MonoBehaviour
 		int firstY = levelCollider[0].y;
 		int lastY = levelCollider[levelCollider.Length - 1].y;
 
-		float absFirstY = (float) firstY / (float)pixelHeight;
-		float absLastY = (float) lastY / (float)pixelHeight;
-		float absMaxY = (float) maxY / (float)pixelHeight;
+		float absFirstY = (float) firstY / pixelHeight;
+		float absLastY = (float) lastY / pixelHeight;
+		float absMaxY = (float) maxY / pixelHeight;
 
 		float seaHeight = this.seaSR.bounds.size.y;
 		float seaY = beginY;

@@ -192,10 +192,10 @@ public class UIHandler : MonoBehaviour
         distanceCounter.transform.position = _distanceCounterPosition;
 
         // Align keg counter next to its icon
-        kegCounterTextMesh.transform.parent.gameObject.transform.position = _kegCounterPosition;
+        kegCounterTextMesh.transform.parent.position = _kegCounterPosition;
 
         // Align beer mug counter next to its icon
-        beerMugCounterTextMesh.transform.parent.gameObject.transform.position = _beerMugCounterPosition;
+        beerMugCounterTextMesh.transform.parent.position = _beerMugCounterPosition;
     }
 
 

@@ -56,16 +56,15 @@ public class UnityIAPManager : MonoBehaviour, IStoreListener {
         kSvenSurfer = "Sven The Surfer";
         kJetmundJetskier = "Jetmund The Jet Skier";
 
-        Dictionary<Character, string> dictionary = new Dictionary<Character, string>();
-        dictionary.Add(Character.SkeletonDrakkar, kSkeletonDrakkar);
-        dictionary.Add(Character.SpaceGriffin, kSpaceGriffin);
-        dictionary.Add(Character.NarwhalRider, KNarwhalRider);
-        dictionary.Add(Character.SvenSurfer, kSvenSurfer);
-        dictionary.Add(Character.JetmundJetskier, kJetmundJetskier);
-        dictionary.Add(Character.Bundle1, kBundle1);
-        dictionary.Add(Character.MidgardSerpent, kExtraLevel);
-        dictionary.Add(Character.RemoveAds, kRemoveAds);
-        _productDictionary = dictionary;
+        _productDictionary = new Dictionary<Character, string>();
+        _productDictionary.Add(Character.SkeletonDrakkar, kSkeletonDrakkar);
+        _productDictionary.Add(Character.SpaceGriffin, kSpaceGriffin);
+        _productDictionary.Add(Character.NarwhalRider, KNarwhalRider);
+        _productDictionary.Add(Character.SvenSurfer, kSvenSurfer);
+        _productDictionary.Add(Character.JetmundJetskier, kJetmundJetskier);
+        _productDictionary.Add(Character.Bundle1, kBundle1);
+        _productDictionary.Add(Character.MidgardSerpent, kExtraLevel);
+        _productDictionary.Add(Character.RemoveAds, kRemoveAds);
 
     }
 
@@ -205,7 +204,7 @@ public class UnityIAPManager : MonoBehaviour, IStoreListener {
                 for (int i = 0; i < _buttonTouchHandlers.Length; i++)
                 {
                     _buttonTouchHandlers[i].enabled = true;
-                    _buttonTouchHandlers[i].uiCamera = Camera.main; ;
+                    _buttonTouchHandlers[i].uiCamera = Camera.main;
                 }
             }
         }
@@ -218,7 +217,7 @@ public class UnityIAPManager : MonoBehaviour, IStoreListener {
             for (int i = 0; i < _buttonTouchHandlers.Length; i++)
             {
                 _buttonTouchHandlers[i].enabled = true;
-                _buttonTouchHandlers[i].uiCamera = Camera.main; ;
+                _buttonTouchHandlers[i].uiCamera = Camera.main;
             }
         }
     }
