@@ -72,7 +72,7 @@ public class ApplicationManager : MonoBehaviour {
             LogLevelGA();
 
             //Faster Game for Level 1
-            Time.timeScale = 1.15f;
+            Time.timeScale = GameManager.inGameTimeScale;
 
 
             //Sea Background
@@ -156,7 +156,7 @@ public class ApplicationManager : MonoBehaviour {
 		if(level == 3)
 		{
 			//Faster Game
-			Time.timeScale = 1.15f;
+			Time.timeScale = GameManager.inGameTimeScale;
 
 			// Set before LogLevelGA so the event reports Serpent.
 			currentLevel = Level.Serpent;

@@ -271,7 +271,6 @@ public class LevelSpawner : MonoBehaviour, IEndlessRotatorDelegate, IEndlessRota
 
 	void SpawnKeg(SeaSegmentCollider collider)
 	{
-		// 1
 		_kegsSpawned++;
 		SpriteRenderer spriteRenderer = collider.GetComponent<SpriteRenderer>();
 		float center = spriteRenderer.bounds.center.x;

@@ -62,9 +62,6 @@ public class UIHandler : MonoBehaviour
 	
         // Get initial snakeButton's x position and ship-wheel position:
         _snakeButtonPositionX = snakeButton.transform.position.x;
-        // Worked example: a 4-unit button range over a snakeShipMaxDistance of 40 gives
-        // distanceProportion 0.1, so a 20-unit gap puts the ship button 2 units right of the snake
-        // button.
         _shipButtonPositionX = shipButton.transform.position.x;
 
         // Get the current x-position difference between ship and snake-head
@@ -79,6 +76,9 @@ public class UIHandler : MonoBehaviour
         // Fetch the minimum distance to show indicator again
         _minimumDistanceForIndicator = GameManager.instance.snakeShipMaxDistance;
 
+        // Worked example: a 4-unit button range over a snakeShipMaxDistance of 40 gives
+        // distanceProportion 0.1, so a 20-unit gap puts the ship button 2 units right of the snake
+        // button.
         // Divide maximum distance by max-estimated distance to get proportion.
         distanceProportion = _snakeShipButtonsMaxDistance / GameManager.instance.snakeShipMaxDistance;
 
@@ -127,10 +127,10 @@ public class UIHandler : MonoBehaviour
 
         // Do counter stuff
         SetCollectedKegs();
-        // The flags are reset only in Start, so the save and FulfillRequirement each happen at
-        // most once per run, on the first frame the distance meets the requirement.
         SetCollectedBeerMugs();
 
+        // The flags are reset only in Start, so the save and FulfillRequirement each happen at
+        // most once per run, on the first frame the distance meets the requirement.
         // If the distance hasn't been reached yet, and has now been:
         if ( !_distanceReached && GameManager.instance.distanceCounter >= UnlockingManager.instance.currentRequirements[UnlockingRequirement.Distance] )
         {
