@@ -29,7 +29,7 @@ public class AnchorToScreenEdge : MonoBehaviour
         Vector3 targetPos = transform.position;
         // Compares the enum as bit flags: RIGHT is 1 and BOTTOM is 2. TopLeft is 0, so its masks
         // are always zero.
-        if ((edge & ScreenEdge.TopRight) == 0)
+        if (((int)edge & RIGHT) == 0)
         {
             currentPos.x = _spriteRenderer.bounds.min.x;
             // The percent is an inset from the screen edge; the sprite's matching bound edge is
@@ -41,7 +41,7 @@ public class AnchorToScreenEdge : MonoBehaviour
             currentPos.x = _spriteRenderer.bounds.max.x;
             targetPos.x = (1f - this.xPercent / 100f) * cam.pixelWidth;
         }
-        if ((edge & ScreenEdge.BottomLeft) == 0)
+        if (((int)edge & BOTTOM) == 0)
         {
             currentPos.y = _spriteRenderer.bounds.max.y;
             targetPos.y = (1f - this.yPercent / 100f) * cam.pixelHeight;
