@@ -252,11 +252,11 @@ public class ApplicationManager : MonoBehaviour {
 
         Transform shipForSnake = snakeEvents.transform.FindChild("ShipSpritesForSnake");
         // The placeholder only supplies the position for the new snake ship and is then destroyed.
-        Transform temp = shipForSnake.FindChild("ShipSpritesForSnake");
-        GameObject tempSnakeShip = (GameObject)Instantiate(SelectedShipObject.shipForSnakesPrefab, temp.position, Quaternion.identity);
+        Transform placeholder = shipForSnake.FindChild("ShipSpritesForSnake");
+        GameObject tempSnakeShip = (GameObject)Instantiate(SelectedShipObject.shipForSnakesPrefab, placeholder.position, Quaternion.identity);
         tempSnakeShip.transform.parent = shipForSnake;
 
-        Destroy(temp.gameObject);
+        Destroy(placeholder.gameObject);
 
         Destroy(shipMov.gameObject);
     }
